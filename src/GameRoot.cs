@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Builds a single GameBox under this object when none is assigned.
+/// </summary>
+public class GameRoot : MonoBehaviour {
+	[SerializeField] public GameObject mPrefebGameBox;
+	private Transform mTrans;
+	public GameObject mGameBox;
+	// Use this for initialization
+	void Start () {
+		mTrans = gameObject.transform;
+		BuildGameBox();
+	}
+
+	void BuildGameBox() {
+		if (mGameBox == null) {
+			mGameBox = GameObject.Instantiate(mPrefebGameBox) as GameObject;
+			mGameBox.transform.parent = mTrans;
+		}
+	}
+}
