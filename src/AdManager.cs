@@ -128,7 +128,7 @@ using UnityEngine;
             return (AdManager.sSdkGoogleAdmob != null) && AdManager.sSdkGoogleAdmob.InterstitialAdReady();
         }
 
-        public virtual void InterstitialAdShow(IInterstitialVideoAdListener listener) {
+        public virtual void InterstitialAdShow(IInterstitialVideoAdListener listener = null) {
             if (this.InterstitialAdReady()) {
                 AdManager.sSdkGoogleAdmob.InterstitialAdShow();
                 // The listener is stored only once the ad is shown. If the ad is not ready, the

@@ -40,7 +40,7 @@ public class GameGlobal : MonoBehaviour
     /// An index of 0 or below, or an unknown index, falls back to a random colour set. The result
     /// is never null as long as GetRandom returns a value.
     /// </summary>
-    public static CfgDataColor RefreshColorCfg(int idx)
+    public static CfgDataColor RefreshColorCfg(int idx = -1)
     {
         sColorCfg = null;
 

@@ -65,7 +65,7 @@ public class MissionManager : ManagerBase
     /// Advances every unfinished mission of this type with value, saves each one, then announces
     /// the ones that are complete.
     /// </summary>
-    public void     UpdateMission(MISSION_TYPE missionType, int value)
+    public void     UpdateMission(MISSION_TYPE missionType, int value = 1)
     {
         List<CfgDataMission> mMissionDataList = GetMissionDataWithType(missionType);
         if (mMissionDataList == null) {
