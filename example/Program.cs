@@ -128,8 +128,10 @@ public static class Program
 		string under = "none";
 		if (hoops.Count > 0)
 		{
-			bool breakable = ((uHoop)hoops[hoops.Count - 1]).CheckBreakSite();
-			under = (breakable ? "breakable " : "unbreakable ") + (breakable ? colors.clBreakable : colors.clUnbreakable);
+			var top = (uHoop)hoops[hoops.Count - 1];
+			bool breakable = top.CheckBreakSite();
+			under = string.Format("{0} {1} (top ring at {2:F0} degrees)", breakable ? "breakable" : "unbreakable",
+				breakable ? colors.clBreakable : colors.clUnbreakable, ((Transform)Field(top, "mTrans")).localEulerAngles.y);
 		}
 		sb.AppendFormat("game: level {0}, score {1}, rings left {2}, under the ball: {3}, shield {4}, ball skin {5}\n",
 			Field(box, "mLevel"), Field(box, "mScore"), hoops.Count, under, box.ShieldIsWorking() ? "on" : "off", Field(box, "mBallKey"));
