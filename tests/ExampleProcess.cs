@@ -86,6 +86,16 @@ public sealed class ExampleProcess : IDisposable
 	}
 
 	/// <summary>
+	/// Breaks the top ring (above level 1 it is a free ring, breakable all round), then misses.
+	/// </summary>
+	public string BreakThenMiss()
+	{
+		TapWhen(true);
+		Send("wait 2");
+		return TapWhen(false);
+	}
+
+	/// <summary>
 	/// Taps on breakable segments until the win view opens.
 	/// </summary>
 	public string PlayToWin()

@@ -82,9 +82,7 @@ public class GameJobsTests
 	{
 		using (var game = new ExampleProcess(ExampleProcess.SaveAtLevel(2)))
 		{
-			game.TapWhen(true);
-			game.Send("wait 2");
-			Assert.Contains("UIFailedView", game.TapWhen(false));
+			Assert.Contains("UIFailedView", game.BreakThenMiss());
 			game.Send("wait 4");
 			Assert.Contains("UIFailedView", game.Screen());
 			game.Send("wait 1.5");
@@ -92,7 +90,7 @@ public class GameJobsTests
 			Assert.DoesNotContain("UIFailedView", s);
 			Assert.Contains("game: level 2, score 0", s);
 
-			Assert.Contains("UIFailedView", game.TapWhen(false));
+			Assert.Contains("UIFailedView", game.BreakThenMiss());
 			s = game.Send("tap") + game.Screen();
 			Assert.DoesNotContain("UIFailedView", s);
 			Assert.Contains("game: level 2, score 0", s);
