@@ -22,44 +22,61 @@ public static class Program
 
 	public static void Main(string[] args)
 	{
-		Screen.width = 1080;
-		Screen.height = 2160;
-		Scene.Build();
-		Wait(BOOT_SECONDS);
+		Boot();
 		string line;
 		while (true)
 		{
 			Console.WriteLine(PROMPT);
 			line = Console.ReadLine();
-			if (line == null) break;
-			string[] parts = line.Trim().Split(new char[] { ' ' }, 2);
-			string arg = parts.Length > 1 ? parts[1].Trim() : "";
-			float seconds;
-			switch (parts[0])
-			{
-				case "tap":
-					EngineHost.RunFrame(Tap);
-					break;
-				case "click":
-					Button b = FindButton(arg);
-					if (b == null) Console.WriteLine("no active button named: " + arg);
-					else EngineHost.RunFrame(b.onClick.Invoke);
-					break;
-				case "wait":
-					if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) && seconds >= 0) Wait(seconds);
-					else Console.WriteLine("wait needs a number of seconds: " + line);
-					break;
-				case "screen":
-					Console.Write(PrintScreen());
-					break;
-				case "quit":
-					return;
-				case "":
-					break;
-				default:
-					Console.WriteLine("unknown command: " + line);
-					break;
-			}
+			if (line == null || line.Trim() == "quit") break;
+			Console.Write(Execute(line));
+		}
+	}
+
+	/// <summary>
+	/// Loads the Android plugin, as the player does on a phone, builds the scene and runs the first
+	/// frames so the boot screen is up.
+	/// </summary>
+	public static void Boot()
+	{
+		Assembly.Load("AndroidPlugin");
+		Screen.width = 1080;
+		Screen.height = 2160;
+		Scene.Build();
+		Wait(BOOT_SECONDS);
+	}
+
+	/// <summary>
+	/// Runs one command line and gives back what it prints.
+	/// </summary>
+	public static string Execute(string line)
+	{
+		string[] parts = line.Trim().Split(new char[] { ' ' }, 2);
+		string arg = parts.Length > 1 ? parts[1].Trim() : "";
+		float seconds;
+		switch (parts[0])
+		{
+			case "tap":
+				EngineHost.RunFrame(Tap);
+				return "";
+			case "click":
+				Button b = FindButton(arg);
+				if (b == null) return "no active button named: " + arg + "\n";
+				EngineHost.RunFrame(b.onClick.Invoke);
+				return "";
+			case "wait":
+				if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || seconds < 0)
+				{
+					return "wait needs a number of seconds: " + line + "\n";
+				}
+				Wait(seconds);
+				return "";
+			case "screen":
+				return PrintScreen();
+			case "":
+				return "";
+			default:
+				return "unknown command: " + line + "\n";
 		}
 	}
 

@@ -5,14 +5,6 @@ using Xunit;
 [Collection("GameStatics")]
 public class ConfigTablesTests
 {
-    // CfgDataLangText.Load throws on a second call in the same process, so it runs only here.
-    static ConfigTablesTests()
-    {
-        CfgDataLangText.Load(new List<CfgDataLangText> {
-            new CfgDataLangText { key = "hello", en = "Hello", zh = "你好" },
-        });
-    }
-
     static CfgDataColor ColorRow(int key, string bg, string breakable, string cylinder = "445566")
     {
         return new CfgDataColor { key = key, bg = bg, cylinder = cylinder, breakable = breakable,
@@ -22,6 +14,7 @@ public class ConfigTablesTests
     [Fact]
     public void ColorLoad_DropsClashingOrZeroColoursAndKeepsValidRows()
     {
+        InProcessGame.Boot();
         CfgDataColor.Load(new List<CfgDataColor> {
             ColorRow(1, "112233", "778899"),
             ColorRow(2, "778899", "778899"),            // bg == breakable
@@ -33,12 +26,14 @@ public class ConfigTablesTests
         Assert.Null(CfgDataColor.GetData(3));
         // hoop colours are breakable then unbreakable, parsed as RRGGBB
         Assert.Equal(new[] { new Color(0x77 / 255f, 0x88 / 255f, 0x99 / 255f), new Color(0xAA / 255f, 0xBB / 255f, 0xCC / 255f) }, ok.clHoopColors);
+        CfgDataColor.Load(DataManager.GetInstance().LoadCfg<CfgDataColor>("Color"));
     }
 
     [Fact]
     public void LevelLoad_DropsInvalidRowsAndReplaysLastLevelPastMax()
     {
         // MAX_LEVEL is static and only grows, so build above whatever an earlier load left.
+        InProcessGame.Boot();
         int top = CfgDataLevel.MAX_LEVEL + 2;
         CfgDataLevel last = Level(top);
         CfgDataLevel bad = Level(0);
@@ -52,6 +47,7 @@ public class ConfigTablesTests
         Assert.Null(CfgDataLevel.GetData(0));
         Assert.NotNull(CfgDataLevel.GetData(1));
         Assert.Same(last, CfgDataLevel.GetData(top + 50));
+        CfgDataLevel.Load(DataManager.GetInstance().LoadCfg<CfgDataLevel>("Level"));
     }
 
     static CfgDataLevel Level(int level)
@@ -63,10 +59,10 @@ public class ConfigTablesTests
     [Fact]
     public void LangText_MarksMissingKeysAndFallsBackToEnglish()
     {
+        InProcessGame.Boot();
         Assert.Equal("undefined text key:nope", CfgDataLangText.T("nope"));
         CfgDataLangText.SetLang(CfgDataLangText.LANG_ZH);
-        Assert.Equal("你好", CfgDataLangText.T("hello"));
         CfgDataLangText.SetLang("fr");
-        Assert.Equal("Hello", CfgDataLangText.T("hello"));
+        Assert.Equal(Data.Text("BTN_OK"), CfgDataLangText.T("BTN_OK"));
     }
 }

@@ -77,8 +77,7 @@ public sealed class ExampleProcess : IDisposable
 		{
 			if (Screen().Contains("under the ball: breakable") == breakable)
 			{
-				Send("tap");
-				return Screen();
+				return Send("tap") + Screen();
 			}
 			Send("wait 0.05");
 		}
@@ -86,10 +85,12 @@ public sealed class ExampleProcess : IDisposable
 	}
 
 	/// <summary>
-	/// Breaks the top ring (above level 1 it is a free ring, breakable all round), then misses.
+	/// Once the rings have dropped in, breaks the top ring (above level 1 it is a free ring,
+	/// breakable all round), then misses.
 	/// </summary>
 	public string BreakThenMiss()
 	{
+		Send("wait 1");
 		TapWhen(true);
 		Send("wait 2");
 		return TapWhen(false);
@@ -144,6 +145,18 @@ public static class Data
 			if (row.GetProperty("key").GetString() == key) return row.GetProperty(lang).GetString();
 		}
 		throw new ArgumentException(key);
+	}
+
+	/// <summary>
+	/// The skin that the mission of that type unlocks.
+	/// </summary>
+	public static int MissionSkin(MISSION_TYPE type)
+	{
+		foreach (JsonElement row in Table("Mission").EnumerateArray())
+		{
+			if (row.GetProperty("missionType").GetInt32() == (int)type) return row.GetProperty("ballSkinIndex").GetInt32();
+		}
+		throw new ArgumentException(type.ToString());
 	}
 
 	public static string Colour(int key, string field)

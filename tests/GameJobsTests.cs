@@ -91,7 +91,8 @@ public class GameJobsTests
 			Assert.Contains("game: level 2, score 0", s);
 
 			Assert.Contains("UIFailedView", game.BreakThenMiss());
-			s = game.Send("tap") + game.Screen();
+			Assert.Contains("UIFailedView(Clone) [button, not interactable]", game.Send("tap") + game.Screen());
+			s = game.Send("wait 1.6") + game.Send("tap") + game.Screen();
 			Assert.DoesNotContain("UIFailedView", s);
 			Assert.Contains("game: level 2, score 0", s);
 		}
