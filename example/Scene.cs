@@ -244,12 +244,11 @@ public static class Scene
 
 	static void FillSkinItem(GameObject go)
 	{
-		var selected = Node(go, "selected", true);
-		var newTips = Node(go, "new", true);
-		selected.SetActive(false);
-		newTips.SetActive(false);
 		Set(go.GetComponent<UISkinItem>(), "mBgView", Ui<Image>(go, "bg"), "mIcon", Ui<Image>(go, "icon"),
-			"mName", Label(go, "name"), "mSelectImg", selected.transform, "mLockView", Node(go, "lock", true), "mNewTipsIcon", newTips);
+			"mName", Label(go, "name"), "mSelectImg", Node(go, "selected", true).transform,
+			"mLockView", Node(go, "lock", true), "mNewTipsIcon", Node(go, "new", true));
+		go.transform.Find("selected").gameObject.SetActive(false);
+		go.transform.Find("new").gameObject.SetActive(false);
 	}
 
 	static GameObject SkinView()

@@ -29,6 +29,11 @@ public static class InProcessGame
 	/// </summary>
 	public static string Run(params string[] commands)
 	{
+		return Capture(w => { foreach (string c in commands) w.Write(Program.Execute(c)); });
+	}
+
+	public static string Capture(Action<TextWriter> action)
+	{
 		Boot();
 		TextWriter oldOut = Console.Out, oldError = Console.Error;
 		var sw = new StringWriter();
@@ -36,7 +41,7 @@ public static class InProcessGame
 		Console.SetError(sw);
 		try
 		{
-			foreach (string c in commands) sw.Write(Program.Execute(c));
+			action(sw);
 		}
 		finally
 		{

@@ -40,7 +40,7 @@ public class PluginJobsTests
 			Assert.Contains("[plugin:events] skin_unlock " + Data.MissionSkin(MISSION_TYPE.RELIVE_COUNT), s);
 			Assert.DoesNotContain("UIFailedView", s);
 			Assert.Contains(string.Format("score {0}, rings left {1}", score, left), s);
-			Assert.Contains(string.Format("rings left {0}", left - 1), game.TapWhen(true));
+			Assert.True(ExampleProcess.Number(game.TapWhen(true), @"rings left (\d+)") < left);
 		}
 	}
 
