@@ -167,6 +167,7 @@ public static class Program
 		Button b = t.GetComponent<Button>();
 		if (b != null) sb.Append(b.interactable ? " [button]" : " [button, not interactable]");
 		Image img = t.GetComponent<Image>();
+		if (img != null && img.sprite != null) sb.AppendFormat(" sprite {0}", img.sprite.name);
 		if (img != null && img.fillAmount < 1f) sb.AppendFormat(" fill {0:F2}", img.fillAmount);
 		var rt = t as RectTransform;
 		if (rt != null && (rt.sizeDelta.x != 0 || rt.sizeDelta.y != 0)) sb.AppendFormat(" size {0:F0}x{1:F0}", rt.sizeDelta.x, rt.sizeDelta.y);

@@ -155,8 +155,8 @@ public class GameGlobal : MonoBehaviour
     }
 
     /// <summary>
-    /// Min and max are inclusive, so max is bumped by one for the exclusive upper bound. The
-    /// optional extra hoop always spins at the full-break speed.
+    /// Min and max are inclusive, as NormalRandom takes them. The optional extra hoop always spins
+    /// at the full-break speed.
     /// </summary>
     public static float[] CalcHoopAngleSpeedList( int count, int min, int max, bool addFreeHoop )
     {
@@ -165,8 +165,6 @@ public class GameGlobal : MonoBehaviour
             ++listCount;
         }
         float[] list = new float[listCount];
-
-        max += 1;
 
         for (int i = 0; i < count; ++i) {
             list[i] = GameConst.HOOP_ANGLE_SPEED_BASE * Tools.NormalRandom( min, max );

@@ -88,15 +88,14 @@ public class HoopRulesTests
         Assert.True(GameConst.HOOP_FULL_FLAGS.All(f => f));
         Assert.Equal(6, speeds.Length);
         Assert.Equal(GameConst.HOOP_FULL_BREAK_ANGLE_SPEED, speeds[5]);
-        // max is bumped to 41 before NormalRandom, which includes its upper bound
-        Assert.All(speeds.Take(5), s => Assert.InRange(s, 20f, 41f));
+        Assert.All(speeds.Take(5), s => Assert.InRange(s, 20f, 40f));
 
         flags = GameGlobal.CalcHoopFlagList(5, 1, 3, false);
         speeds = GameGlobal.CalcHoopAngleSpeedList(5, 20, 40, false);
         Assert.Equal(5, flags.Length);
         Assert.All(flags, f => Assert.InRange(f.Count(x => x), 2, 6));
         Assert.Equal(5, speeds.Length);
-        Assert.All(speeds, s => Assert.InRange(s, 20f, 41f));
+        Assert.All(speeds, s => Assert.InRange(s, 20f, 40f));
     }
 
     [Fact]

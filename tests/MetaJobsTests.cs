@@ -53,6 +53,8 @@ public class MetaJobsTests
 
 			s = game.Send("click skin") + game.Send("wait 0.1") + game.Send("click Ruby") + game.Screen();
 			Assert.Contains("ad_try_label \"" + Data.Text("mission.AD_TRY") + "\"", s);
+			Assert.Contains("preview sprite skin_04_dis", s);
+			Assert.Contains("target \"" + string.Format(Data.Text("mission.DESC_04"), 0, 100) + "\"", s);
 			s = game.Send("click skin_ad") + game.Send("wait 0.1") + game.Screen();
 			Assert.Contains("[plugin:ads] rewarded video shown", s);
 			Assert.DoesNotContain("skin_ad", s);
