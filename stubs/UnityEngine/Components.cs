@@ -90,11 +90,6 @@ namespace UnityEngine
 		public void Play(string stateName) { state = stateName; }
 		public void Play(string stateName, int layer, float normalizedTime) { state = stateName; }
 		public void SetInteger(string name, int value) { mInts[name] = value; }
-		public int GetInteger(string name)
-		{
-			int v;
-			return mInts.TryGetValue(name, out v) ? v : 0;
-		}
 	}
 
 	public class ParticleSystem : Component

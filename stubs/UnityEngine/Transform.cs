@@ -62,13 +62,13 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Vector3 TransformPoint(Vector3 p)
+		internal Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 local = mLocalPosition + mLocalRotation * Vector3.Scale(mLocalScale, p);
 			return mParent == null ? local : mParent.TransformPoint(local);
 		}
 
-		public Vector3 InverseTransformPoint(Vector3 w)
+		internal Vector3 InverseTransformPoint(Vector3 w)
 		{
 			Vector3 inParent = mParent == null ? w : mParent.InverseTransformPoint(w);
 			Vector3 v = Quaternion.Inverse(mLocalRotation) * (inParent - mLocalPosition);
@@ -97,7 +97,7 @@ namespace UnityEngine
 		/// </summary>
 		public void Rotate(Vector3 eulers)
 		{
-			mLocalRotation = mLocalRotation * Quaternion.Euler(eulers);
+			mLocalRotation = mLocalRotation * Quaternion.Euler(eulers.x, eulers.y, eulers.z);
 		}
 	}
 
