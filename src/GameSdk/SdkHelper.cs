@@ -117,6 +117,17 @@ namespace GameSdk
         {
             return Application.platform == RuntimePlatform.Android;
         }
+
+        /// <summary>
+        /// Hands the call to the Java helper; nothing happens while there is no bridge.
+        /// </summary>
+        protected void CallJava(string method, params object[] args)
+        {
+            if (mJo != null)
+            {
+                mJo.Call(method, args);
+            }
+        }
 #endregion
 
 #region IAdListenerAndroid

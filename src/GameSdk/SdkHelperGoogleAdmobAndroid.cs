@@ -15,48 +15,35 @@ namespace GameSdk
 			return _instance;
 		}
 
-		// Each call keeps the base class's ready-flag handling, then asks the Java helper when the
-		// bridge was made.
+		// Each call keeps the base class's ready-flag handling, then asks the Java helper.
 		public override void BannerAdShow () {
 			base.BannerAdShow ();
-			if (mJo != null) {
-				mJo.Call ("bannerAdShow");
-			}
+			CallJava ("bannerAdShow");
 		}
 
 		public override void BannerAdHide () {
 			base.BannerAdHide ();
-			if (mJo != null) {
-				mJo.Call ("bannerAdHide");
-			}
+			CallJava ("bannerAdHide");
 		}
 
 		public override void InterstitialAdShow () {
 			base.InterstitialAdShow ();
-			if (mJo != null) {
-				mJo.Call ("interstitialAdShow");
-			}
+			CallJava ("interstitialAdShow");
 		}
 
 		public override void InterstitialAdHide () {
 			base.InterstitialAdHide ();
-			if (mJo != null) {
-				mJo.Call ("interstitialAdHide");
-			}
+			CallJava ("interstitialAdHide");
 		}
 
 		public override void RewardedVideoAdShow () {
 			base.RewardedVideoAdShow ();
-			if (mJo != null) {
-				mJo.Call ("rewardedVideoAdShow");
-			}
+			CallJava ("rewardedVideoAdShow");
 		}
 
 		public override void RewardedVideoAdHide () {
 			base.RewardedVideoAdHide ();
-			if (mJo != null) {
-				mJo.Call ("rewardedVideoAdHide");
-			}
+			CallJava ("rewardedVideoAdHide");
 		}
 	}
 }
