@@ -312,7 +312,7 @@ public class GameBox : MonoBehaviour {
 			}
 		}
 
-		if (CheckWinConditions() == true) {
+		if (CheckWinConditions() == true && !mSm.IsState(SmGameBox.WIN)) {
 			DoGameWin();
 		}
 	}

@@ -112,7 +112,9 @@ public class PluginJobsTests
 			Assert.Equal(1, Count(s, "[plugin:events] start_game 2"));
 			Assert.Equal(1, Count(s, "[plugin:events] level_failed 2"));
 			Assert.Equal(1, Count(s, "[plugin:events] failed_continue 2"));
-			Assert.Contains("[plugin:events] level_pass 2", game.PlayToWin());
+			game.PlayToWin();
+			game.Send("wait 2");
+			Assert.Equal(1, Count(game.Output, "[plugin:events] level_pass 2"));
 		}
 	}
 
