@@ -20,7 +20,7 @@ public class Storage<T>
         // The key name doubles as the PlayerPrefs key, so two storages with the same name
         // overwrite each other.
         string jsonStr = PlayerPrefs.GetString(this.mName);
-        JsonReader jsr = new JsonReader(jsonStr ?? "{}");
+        JsonReader jsr = new JsonReader(string.IsNullOrEmpty(jsonStr) ? "{}" : jsonStr);
         this.mData = JsonMapper.ToObject<T>(jsr);
         return this.mData;
     }

@@ -257,6 +257,7 @@ public class UISkinView : MonoBehaviour, IRewardVideoAdListener
         mAding = false;
         if (mCanGetReward && mLastSelected != null)
         {
+            mCanGetReward = false;
             CfgDataMission lData = CfgDataMission.GetDataByBallKey(mLastSelected.GetData().key);
             MissionManager lManager = MissionManager.GetInstance();
             // A tryable skin is granted through a trade; otherwise a watch-ad mission counts one

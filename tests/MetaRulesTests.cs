@@ -20,9 +20,9 @@ public class MetaRulesTests
 		Assert.Equal(GameGlobal.GetColorCfg().clBg, Scene.MainCamera.backgroundColor);
 		Assert.Equal(4, QualitySettings.antiAliasing);
 		Application.targetFrameRate = 30;
-		InProcessGame.Run("wait 2");
+		InProcessGame.Run("wait 4");
 		Application.targetFrameRate = 60;
-		// the sampling window may still hold fast frames from before, so 2x or none
+		// the first 60-frame window may still hold fast frames from before, so 2x or none
 		Assert.True(QualitySettings.antiAliasing < 4);
 		Assert.Equal(1, QualitySettings.GetQualityLevel());
 	}
@@ -121,6 +121,7 @@ public class MetaRulesTests
 		Assert.True(fresh.IsBallOpened(1));
 		Assert.False(fresh.IsBallOpened(skins));
 		Assert.True(fresh.GetStartTime() > 0);
+		Assert.NotNull(new Storage<dPlayerInner>("test_never_saved").Load());
 
 		PlayerPrefs.SetString("test_old", "{\"curLevel\":7,\"startTime\":5,\"ballSkins\":[0,2],\"curBallKey\":2}");
 		var old = new dPlayer(new Storage<dPlayerInner>("test_old"));
@@ -132,6 +133,19 @@ public class MetaRulesTests
 		Assert.Equal(SKIN_STATE.TRIAL, old.GetBallStateWithKey(2));
 		Assert.Equal(SKIN_STATE.LOCK, old.GetBallStateWithKey(skins));
 		Assert.NotNull(old.GetMissionData("m01"));
+	}
+
+	[Fact]
+	public void SkinAd_AVideoClosedBeforeItsRewardCountsNothing()
+	{
+		InProcessGame.Boot();
+		Player.GetMissionData("m10").count = 0;
+		InProcessGame.Message("OnRewardedVideoAdLoaded", "true");
+		InProcessGame.Run("click skin", "wait 0.1", "click Starry Sky", "click skin_ad", "wait 0.1");
+		Assert.Equal(1, Player.GetMissionData("m10").count);
+		InProcessGame.Message("OnRewardedVideoAdClosed", "");
+		Assert.Equal(1, Player.GetMissionData("m10").count);
+		InProcessGame.Run("click skin_exit");
 	}
 
 	[Fact]
