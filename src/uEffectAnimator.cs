@@ -48,6 +48,7 @@ public class uEffectAnimator : uEffect
             mAnim.enabled = true;
             // Restarts the clip on layer 0 from normalized time 0.
             mAnim.Play(animName, 0, 0);
+            mAnim.speed = speed;
         }
         else
         {

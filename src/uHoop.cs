@@ -148,7 +148,7 @@ public class uHoop : uUnit
         mBreakMoveYTarget = deltaY + mTrans.localPosition.y;
         mBreakMoveYSpeed = speedY;
         mBreakTime = 0;
-        mNeedBreak = breakDelay>0;
+        mNeedBreak = breakDelay>=0;
         mBreakTimeDelay = breakDelay;
         mBreakTimeTotal = breakTimeTotal;
         mBreakMoveOk = false;
@@ -204,6 +204,7 @@ public class uHoop : uUnit
             mBreakTimeDelay -= dt;
             if (mBreakTimeDelay <= 0)
             {
+                mBreakTimeDelay = -1;
                 StartBreakAnim();
             }
         }

@@ -54,7 +54,7 @@ public class uUnit
     //----------------------------------------
     public virtual void SetLocalPositionY(float y)
     {
-        mTrans.localPosition = new Vector3(0, y, 0);
+        mTrans.localPosition = new Vector3(mTrans.localPosition.x, y, mTrans.localPosition.z);
     }
     //----------------------------------------
     public virtual void SetLocalRotation(float x, float y, float z)
@@ -64,8 +64,9 @@ public class uUnit
     //----------------------------------------
     public virtual void SetLossyScale(float x, float y, float z)
     {
-        // lossyScale returns a copy, so Set changes only that copy and not the Transform.
-        mTrans.lossyScale.Set(x, y, z);
+        // lossyScale is read-only, so the local scale is set to give it under the parent's scale.
+        Vector3 p = mTrans.parent != null ? mTrans.parent.lossyScale : Vector3.one;
+        mTrans.localScale = new Vector3(x / p.x, y / p.y, z / p.z);
     }
     //----------------------------------------
     public virtual Vector3 GetLocalPosition()
