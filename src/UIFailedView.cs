@@ -108,7 +108,7 @@ public class UIFailedView : MonoBehaviour, IRewardVideoAdListener
     void OnAdStateChange(bool aCanShow)
     {
         UpdateIcon();
-        mReliveText.transform.parent.gameObject.SetActive(aCanShow);
+        mReliveText.transform.parent.gameObject.SetActive(aCanShow && !GameGlobal.GameIsGuiding());
     }
 
     public void EnableBtn()
@@ -120,9 +120,9 @@ public class UIFailedView : MonoBehaviour, IRewardVideoAdListener
     public void OnClickRelive()
     {
         // Set before the ad is shown so the reward and close callbacks treat the outcome as a
-        // revive. If no ad is ready, the flag stays set and the countdown stays frozen.
-        mClickRelive = true;
-        if (AdManager.GetInstance().RewardedVideoAdReady())
+        // revive. If no ad is ready, the flag stays clear and the countdown goes on.
+        mClickRelive = AdManager.GetInstance().RewardedVideoAdReady();
+        if (mClickRelive)
         {
             AdManager.GetInstance().RewardedVideoAdShow(this);
         }

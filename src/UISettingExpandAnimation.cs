@@ -120,6 +120,7 @@ public class UISettingExpandAnimation : MonoBehaviour
                     if (horzSize.x >= mHorizontalMax)
                     {
                         horzSize.x = mHorizontalMax;
+                        bgImageSize.y = mBgHorizontalMax;
                         mDoAction = false;
                     }
                 }

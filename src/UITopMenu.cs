@@ -128,9 +128,8 @@ public class UITopMenu : MonoBehaviour
         {
             bool lShow = mVerList[i];
             lVer += lShow ? 1 : 0;
-            // The loop index is cast straight to the enum, so indexes 0 to 3 hit the SKIN to
-            // SETTING cases here rather than SETTING to VIBRATION.
-            TOP_MENU_BUTTON lType = (TOP_MENU_BUTTON)i;
+            // The vertical list starts at SETTING, so indexes 0 to 3 are SETTING to VIBRATION.
+            TOP_MENU_BUTTON lType = TOP_MENU_BUTTON.SETTING + i;
             switch (lType)
             {
                 case TOP_MENU_BUTTON.SETTING:
@@ -163,9 +162,7 @@ public class UITopMenu : MonoBehaviour
         
         if ((int)lBtnMenu >= 0 && (int)lBtnMenu < lBtnList.Length)
         {
-            // The range check uses the shifted index, but the array is written with the unshifted
-            // one.
-            lBtnList[(int)aBtnMenu] = aShow;
+            lBtnList[(int)lBtnMenu] = aShow;
         }
         mNeedUpdateMenu = true;
     }
@@ -177,9 +174,9 @@ public class UITopMenu : MonoBehaviour
         {
             // targetCount holds the unlock time stamp here, so this is seconds still left.
             mCountDown = mMission.targetCount - (int)Tools.GetTimeStampSecond();
-            long hours = mCountDown/3600;
+            long hours = (mCountDown + 59)/3600;
             // Minutes round up, e.g. 3 601 seconds left shows "01:01".
-            long min = (long)Mathf.CeilToInt((mCountDown % 3600) / 60.0f);
+            long min = (mCountDown + 59) % 3600 / 60;
             mGiftCountDownLabel.text = string.Format("{0:D2}:{1:D2}", hours, min);
         }
         else

@@ -41,8 +41,8 @@ public class UIUnLockView : MonoBehaviour
             int lRestTime = mData.targetCount - (int)Tools.GetTimeStampSecond();
             if (lRestTime > 0)
             {
-                long hours = lRestTime / 3600;
-                long min = (long)Mathf.CeilToInt((lRestTime % 3600) / 60.0f);
+                long hours = (lRestTime + 59) / 3600;
+                long min = (lRestTime + 59) % 3600 / 60;
                 mTarget.text = string.Format("{0:D2}:{1:D2}", hours, min);
                 mBtnReceive.gameObject.SetActive(false);
             }

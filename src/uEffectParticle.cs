@@ -20,9 +20,9 @@ public class uEffectParticle : uEffect
         {
             foreach (var item in mPs)
             {
-                // Stop(true) also stops child systems, so a reused effect does not carry old
-                // particles.
-                item.Stop(true);
+                // Stops child systems too and clears their live particles, so a reused effect does
+                // not carry old particles.
+                item.Stop(true, ParticleSystemStopBehavior.StopEmittingAndClear);
             }
         }
     }

@@ -96,8 +96,10 @@ namespace UnityEngine
 	{
 		public bool isPlaying { get; private set; }
 		public void Play(bool withChildren) { isPlaying = true; }
-		public void Stop(bool withChildren) { isPlaying = false; }
+		public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting) { isPlaying = false; }
 	}
+
+	public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
 
 	public class Camera : Behaviour
 	{
