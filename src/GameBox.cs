@@ -45,7 +45,7 @@ public class GameBox : MonoBehaviour {
 	private CfgDataLevel mLevelCfg;
 	private int mBallKey;
 	private bool mIsGuideLevel;
-	private GameConst.GUILD_ST mGuideState;
+	private GameConst.GUIDE_ST mGuideState;
 	private bool mNeedRotateHoops;
 
 	private int mScore;
@@ -198,7 +198,7 @@ public class GameBox : MonoBehaviour {
 		// Level 1 is the guided tutorial: fixed color config 2, and rings do not spin yet.
 		if (level == 1) {
 			mIsGuideLevel = true;
-			mGuideState = GameConst.GUILD_ST.START;
+			mGuideState = GameConst.GUIDE_ST.START;
 			RefreshGuide();
 			mNeedRotateHoops = false;
 		}
@@ -343,7 +343,7 @@ public class GameBox : MonoBehaviour {
 			hoopCount = 6;
 			hasHalfHoop = false;
 			speedList = GameGlobal.CalcHoopAngleSpeedList(hoopCount, 50, 50, hasHalfHoop);
-			flagList = GameGlobal.CalcGuildLevelHoopFlagList(hoopCount);
+			flagList = GameGlobal.CalcGuideLevelHoopFlagList(hoopCount);
 		}
 		else {
 			hoopCount = mLevelCfg.hoopCount;
@@ -534,8 +534,8 @@ public class GameBox : MonoBehaviour {
 		// At the start and second tutorial steps, at most one ring may break.
 		if (mIsGuideLevel) {
 			switch (mGuideState) {
-				case GameConst.GUILD_ST.START:
-				case GameConst.GUILD_ST.STEP_2:
+				case GameConst.GUIDE_ST.START:
+				case GameConst.GUIDE_ST.STEP_2:
 				if (breakCount > 1) {
 					breakCount = 1;
 				}
@@ -685,16 +685,16 @@ public class GameBox : MonoBehaviour {
 			mSm.EnterState(SmGameBox.SHOOT);
 			if (mIsGuideLevel) {
 				switch(mGuideState) {
-				case GameConst.GUILD_ST.START:
-					mGuideState = GameConst.GUILD_ST.STEP_2;
+				case GameConst.GUIDE_ST.START:
+					mGuideState = GameConst.GUIDE_ST.STEP_2;
 					RefreshGuide();
 					break;
-				case GameConst.GUILD_ST.STEP_2:
-					mGuideState = GameConst.GUILD_ST.STEP_3;
+				case GameConst.GUIDE_ST.STEP_2:
+					mGuideState = GameConst.GUIDE_ST.STEP_3;
 					RefreshGuide();
 					break;
-				case GameConst.GUILD_ST.STEP_3:
-					mGuideState = GameConst.GUILD_ST.END;
+				case GameConst.GUIDE_ST.STEP_3:
+					mGuideState = GameConst.GUIDE_ST.END;
 					RefreshGuide();
 					break;
 				}
@@ -748,6 +748,6 @@ public class GameBox : MonoBehaviour {
 	}
 
 	public void RefreshGuide() {
-		GameGlobal.GameOnGuildStep(mGuideState);
+		GameGlobal.GameOnGuideStep(mGuideState);
 	}
 }

@@ -60,15 +60,15 @@ public static class GameConst
 
     public const float DEFAULT_VIBRATE_TIME = 0.02f;
 
-    // Guild consts
-    public enum GUILD_ST{
+    // Guide consts
+    public enum GUIDE_ST{
         START = 0,
         STEP_2,
         STEP_3,
         END
     }
 
-    public const int GUDIE_MAX_LEVEL = 0;
+    public const int GUIDE_MAX_LEVEL = 0;
     public const int GUIDE_LEVEL = 1;
     public const int GUIDE_LEVEL_COLOR_ID = 2;
     public const int GUIDE_LEVEL_HOOP_COUNT = 6;
@@ -76,7 +76,7 @@ public static class GameConst
     /// <summary>
     /// Must hold exactly HOOP_ITEM_COUNT entries, because the array size is fixed by that constant.
     /// </summary>
-    public static readonly bool[] GUILD_LEVEL_HOOP_FLAG = new bool[GameConst.HOOP_ITEM_COUNT] { 
+    public static readonly bool[] GUIDE_LEVEL_HOOP_FLAG = new bool[GameConst.HOOP_ITEM_COUNT] { 
         true, true, true, true, true, true, true, true, true, false,
         false, false, false, false, false, false, false, false, true, true,
         true, true, true, true, true, true, true, false, false, false,

@@ -211,13 +211,13 @@ public class GameGlobal : MonoBehaviour
     /// <summary>
     /// Every entry is the same shared array instance.
     /// </summary>
-    public static bool[][] CalcGuildLevelHoopFlagList( int count )
+    public static bool[][] CalcGuideLevelHoopFlagList( int count )
     {
         int listCount = count;
         bool[][] list = new bool[listCount][];
 
         for (int i = 0; i < count; ++i) {
-            list[i] = GameConst.GUILD_LEVEL_HOOP_FLAG;
+            list[i] = GameConst.GUIDE_LEVEL_HOOP_FLAG;
         }
 
         return list;
@@ -303,18 +303,18 @@ public class GameGlobal : MonoBehaviour
         sGameBox.OnBallDownToBottom(idx);
     }
 
-    public static void GameOnGuildStep(GameConst.GUILD_ST st)
+    public static void GameOnGuideStep(GameConst.GUIDE_ST st)
     {
         UIManager ui = UIManager.GetInstance();
         switch (st) {
-        case GameConst.GUILD_ST.START:
+        case GameConst.GUIDE_ST.START:
             ui.SwitchToGameView();
             ui.GuideMsgShow(CfgDataLangText.T("guide.STEP_01"));
             break;
-        case GameConst.GUILD_ST.STEP_2:
+        case GameConst.GUIDE_ST.STEP_2:
             ui.GuideMsgShow(CfgDataLangText.T("guide.STEP_02"));
             break;
-        case GameConst.GUILD_ST.STEP_3:
+        case GameConst.GUIDE_ST.STEP_3:
             ui.GuideMsgShow(CfgDataLangText.T("guide.STEP_03"));
             break;
         // END and any other value hide the guide message.

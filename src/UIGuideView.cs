@@ -13,7 +13,7 @@ public class UIGuideView : MonoBehaviour
     public void UpdateGuide()
     {
         var aLevel = DataManager.GetInstance().GetPlayer().GetCurLevel();
-        if (aLevel >= 1 && aLevel <= 0)
+        if (aLevel >= GameConst.GUIDE_LEVEL && aLevel <= GameConst.GUIDE_MAX_LEVEL)
         {
             gameObject.SetActive(true);
             // The key is zero-padded to two digits, so level 3 reads "guide.LEVEL_03".
