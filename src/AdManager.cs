@@ -78,7 +78,7 @@ using UnityEngine;
             }
         }
 
-        private int CreatRewardAdId() {
+        private int CreateRewardAdId() {
             this.mRewardVideoAdIdSeed++;
             return this.mRewardVideoAdIdSeed;
         }
@@ -165,7 +165,7 @@ using UnityEngine;
             this.mRewardAdListener = null;
             if (this.RewardedVideoAdReady()) {
                 // Ids start at 1, so -1 never clashes with a real id.
-                int aRewardId = this.CreatRewardAdId();
+                int aRewardId = this.CreateRewardAdId();
                 // listener is used here without a null check, unlike the failure branch.
                 listener.SetRewardVideoAdId(aRewardId);
                 this.mRewardAdListener = listener;

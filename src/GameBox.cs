@@ -224,7 +224,7 @@ public class GameBox : MonoBehaviour {
 		mProgress = 0f;
 
 		RefreshCylinder();
-		CreatBall(ballKey);
+		CreateBall(ballKey);
 		BallReset();
 
 		CreateHoops();
@@ -436,7 +436,7 @@ public class GameBox : MonoBehaviour {
 
 	// the Ball
 	public void BallRebuild(int ballIndex) {
-		CreatBall(ballIndex);
+		CreateBall(ballIndex);
 	}
 
 	private void ClearBall() {
@@ -452,13 +452,13 @@ public class GameBox : MonoBehaviour {
 		mat.color = mColorCfg.clCylinder;
 	}
 
-	private void CreatBall(int ballKey) {
+	private void CreateBall(int ballKey) {
 		if (ballKey == mBallKey) {
 			return;
 		}
 		CfgDataSkin skinCfg = CfgDataSkin.GetData(ballKey);
 		if (skinCfg == null) {
-			Debug.LogErrorFormat("GameBox.CreatBall Failed:{0}", ballKey);
+			Debug.LogErrorFormat("GameBox.CreateBall Failed:{0}", ballKey);
 			ballKey = 1; // default key
 			skinCfg = CfgDataSkin.GetData(ballKey);
 		}
@@ -569,7 +569,7 @@ public class GameBox : MonoBehaviour {
 		return false;
 	}
 
-	public void DoRelife() {
+	public void DoRelive() {
 		mSm.EnterState(SmGameBox.IDLE);
 	}
 
@@ -627,22 +627,22 @@ public class GameBox : MonoBehaviour {
 		mBreakCount += count;
 		mBreakEndIndex = cnt - 1;
 		mBreakStartIndex = cnt - count;
-		float monentTime, leftTime;
+		float momentTime, leftTime;
 		uHoop hoop;
 		float slideTimeDt = count * 0.2f;
-		float uriseTimeDt = GameConst.HOOP_UPRISE_ONE_STEP_TIME * count;
+		float upriseTimeDt = GameConst.HOOP_UPRISE_ONE_STEP_TIME * count;
 		for (var i = mBreakEndIndex; i >=0; i--) {
 			hoop = mHoopList[i];
 			if (i >= mBreakStartIndex) {
-				monentTime = (GameConst.HOOP_UPRISE_ONE_STEP_TIME * (mBreakEndIndex - i)) + 0.01f;
+				momentTime = (GameConst.HOOP_UPRISE_ONE_STEP_TIME * (mBreakEndIndex - i)) + 0.01f;
 				mBrokenHoopList.Add(hoop);
-				leftTime = Mathf.Max(1.2857143f + monentTime, uriseTimeDt);
+				leftTime = Mathf.Max(1.2857143f + momentTime, upriseTimeDt);
 			}
 			else {
-				monentTime = -1f;
+				momentTime = -1f;
 				leftTime = -1f;
 			}
-			hoop.OnBreakStart(slideTimeDt, 2.5f, monentTime, leftTime);
+			hoop.OnBreakStart(slideTimeDt, 2.5f, momentTime, leftTime);
 		}
 		mHoopList.RemoveRange(mBreakStartIndex, count);
 		CalcAndUpdateGameData(count);

@@ -15,7 +15,7 @@ public class GameGlobal : MonoBehaviour
 
     private AdStateListener mAdListener;
 
-    private MissionUpdateListener mMissionUpdateLisener;
+    private MissionUpdateListener mMissionUpdateListener;
 
     private IAPStateListener mIAPListenner;
 
@@ -288,7 +288,7 @@ public class GameGlobal : MonoBehaviour
 
     public static void GameRelive()
     {
-        sGameBox.DoRelife();
+        sGameBox.DoRelive();
 
         MissionUpdate(MISSION_TYPE.RELIVE_COUNT, 1);
     }
@@ -374,8 +374,8 @@ public class GameGlobal : MonoBehaviour
         // The skin is unlocked before listeners are told, so they see the OPEN state.
         SkinManager.GetInstance().SetSkinState(cfg.ballSkinIndex, SKIN_STATE.OPEN);
 
-        if (sInstance.mMissionUpdateLisener != null) {
-            sInstance.mMissionUpdateLisener(cfg);
+        if (sInstance.mMissionUpdateListener != null) {
+            sInstance.mMissionUpdateListener(cfg);
         }
 
         SdkHelperFacebookAppEvents aFaceBookReportObj = SdkHelperFacebookAppEvents.GetInstance();
@@ -385,16 +385,16 @@ public class GameGlobal : MonoBehaviour
     public static void RegisterMissionUpdateListener(MissionUpdateListener aListener) {
         // The null branch is equivalent to +=, since combining with a null delegate yields the
         // added delegate.
-        if (sInstance.mMissionUpdateLisener == null) {
-            sInstance.mMissionUpdateLisener = aListener;
+        if (sInstance.mMissionUpdateListener == null) {
+            sInstance.mMissionUpdateListener = aListener;
         } else {
-            sInstance.mMissionUpdateLisener += aListener;
+            sInstance.mMissionUpdateListener += aListener;
         }
     }
 
     public static void UnRegisterMissionUpdateListener(MissionUpdateListener aListener) {
-        if (sInstance.mMissionUpdateLisener != null) {
-            sInstance.mMissionUpdateLisener -= aListener;
+        if (sInstance.mMissionUpdateListener != null) {
+            sInstance.mMissionUpdateListener -= aListener;
         }
     }
 

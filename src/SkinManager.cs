@@ -5,7 +5,7 @@ using UnityEngine;
 public class SkinManager : ManagerBase {
     #region ---------- 成员变量 ----------
     private static SkinManager _ins = null;
-    Hashtable mSkinTexures;
+    Hashtable mSkinTextures;
     #endregion
 
     #region ---------- 构造函数 ----------
@@ -27,12 +27,12 @@ public class SkinManager : ManagerBase {
         base.OnStart();
         // Icons are keyed by sprite name; Hashtable.Add throws if two sprites in the folder share
         // a name.
-        mSkinTexures = new Hashtable();
+        mSkinTextures = new Hashtable();
         Array temp = Resources.LoadAll("Imgs/UI/atlas/skin_icon");
         foreach (UnityEngine.Object aCs in temp) {
             if (aCs is Sprite) {
                 Sprite spt = (Sprite)aCs;
-                mSkinTexures.Add(spt.name, spt);
+                mSkinTextures.Add(spt.name, spt);
             }
         }
     }
@@ -55,9 +55,9 @@ public class SkinManager : ManagerBase {
 
     public string GetSkinPrefabNameWithKey(int aKey) {
         string aStr = null;
-        CfgDataSkin spontts = GetSkinConfigWithKey(aKey);
-        if (spontts != null) {
-            aStr = spontts.prefabname;
+        CfgDataSkin skinCfg = GetSkinConfigWithKey(aKey);
+        if (skinCfg != null) {
+            aStr = skinCfg.prefabname;
         }
         return aStr;
     }
@@ -65,12 +65,12 @@ public class SkinManager : ManagerBase {
     // 返回是解锁还是未解锁 的图标
     public Sprite GetSkinIconWithKey(int aKey, bool aLock = true) {
         Sprite atlasSprite = null;
-        CfgDataSkin spontts = GetSkinConfigWithKey(aKey);
-        if (spontts != null) {
+        CfgDataSkin skinCfg = GetSkinConfigWithKey(aKey);
+        if (skinCfg != null) {
             // 是禁用图标 还是 可用图标
-            string aStr = !aLock? spontts.icondis : spontts.iconnor;
+            string aStr = !aLock? skinCfg.icondis : skinCfg.iconnor;
             if (aStr != null) {
-                atlasSprite = (Sprite)mSkinTexures[aStr];
+                atlasSprite = (Sprite)mSkinTextures[aStr];
             }
         }
         return atlasSprite;

@@ -33,7 +33,7 @@ public class StateMachine
     {
         if (name == null || state == null)
         {
-            Debug.LogError("spStateMachine.addState: invalid data: name=" + (name ?? string.Empty));
+            Debug.LogError("StateMachine.AddState: invalid data: name=" + (name ?? string.Empty));
             return;
         }
         // The first registration for a name wins; a duplicate is logged and ignored, and the new

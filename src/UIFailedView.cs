@@ -54,9 +54,9 @@ public class UIFailedView : MonoBehaviour, IRewardVideoAdListener
         // Paired with the unregister in OnDestroy, so the callback does not outlive this object.
         GameGlobal.RegisterRewardState(OnAdStateChange);
 
-        var kMasEnable = CheckReliveEnable();
-        mReliveText.transform.parent.gameObject.SetActive(kMasEnable);
-        if (kMasEnable)
+        var reliveEnable = CheckReliveEnable();
+        mReliveText.transform.parent.gameObject.SetActive(reliveEnable);
+        if (reliveEnable)
             Invoke("EnableBtn", mContinueWaitTime);
         else
             EnableBtn();

@@ -39,10 +39,7 @@ public class UIGameObjectRegister : MonoBehaviour
         return mWinPrefab;
     }
 
-    /// <summary>
-    /// Getter names keep their spelling because other code calls them by these names.
-    /// </summary>
-    public GameObject GetFailedPreafb()
+    public GameObject GetFailedPrefab()
     {
         return mFailedPrefab;
     }

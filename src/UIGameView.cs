@@ -171,7 +171,7 @@ public class UIGameView : MonoBehaviour
         mScoreList.Clear();
     }
 
-    public void UpdateBgClolor(bool aAlpha = true)
+    public void UpdateBgColor(bool aAlpha = true)
     {
         var color = mBackground.color;
         // true makes the background fully transparent; false gives alpha 220/255, about 0.86.

@@ -115,7 +115,7 @@ public class UIManager : ManagerBase
             mGameView = viewprefab.GetComponent<UIGameView>();
         }
         this.mGameView.gameObject.SetActive(true);
-        this.mGameView.UpdateBgClolor();
+        this.mGameView.UpdateBgColor();
     }
 
     public void HiddenGameView() {
@@ -157,12 +157,12 @@ public class UIManager : ManagerBase
             mGameView.OnFailed();
         }
         // Like the win view, a new failed view is made on every call.
-        GameObject aView = GameObject.Instantiate(this.mGameobjectRegister.GetFailedPreafb(), this.mGameobjectRegister.transform);
+        GameObject aView = GameObject.Instantiate(this.mGameobjectRegister.GetFailedPrefab(), this.mGameobjectRegister.transform);
         aView.SetActive(true);
         // The background is refreshed with false once the round is lost.
         if (mGameView)
         {
-            mGameView.UpdateBgClolor(false);
+            mGameView.UpdateBgColor(false);
         }
         if (this.mGuideView)
         {

@@ -34,11 +34,11 @@ public class UIRewardsView : MonoBehaviour
     public void OnClick()
     {
         // The goods data must be a CfgDataSkin; any other type throws InvalidCastException.
-        var kKey = ((CfgDataSkin)mData.GetGoodsData().GetGoodsData()).key;
-        var item = CfgDataMission.GetDataByBallKey(kKey);
+        var skinKey = ((CfgDataSkin)mData.GetGoodsData().GetGoodsData()).key;
+        var mission = CfgDataMission.GetDataByBallKey(skinKey);
         // The mission is marked as shown before the callback runs, so the callback sees the
         // updated state.
-        GameGlobal.MissionAfterShow(item.id);
+        GameGlobal.MissionAfterShow(mission.id);
         if (mCloseCallback != null)
         {
             mCloseCallback();

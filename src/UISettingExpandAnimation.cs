@@ -43,7 +43,7 @@ public class UISettingExpandAnimation : MonoBehaviour
     [SerializeField]
     private int mBtnSpeed = 500;
 
-    private bool mHorizoncal = true;
+    private bool mHorizontal = true;
 
     private int mHorItemCount = 4;
     private int mVerItemCount = 4;
@@ -77,7 +77,7 @@ public class UISettingExpandAnimation : MonoBehaviour
         // Sizes the background for the current layout immediately, without animating.
         if (mBgImageView != null)
         {
-            if (mHorizoncal)
+            if (mHorizontal)
             {
                 mBgImageView.sizeDelta = new Vector2(mBgImageView.sizeDelta.x, mBgHorizontalMax);
             }
@@ -99,7 +99,7 @@ public class UISettingExpandAnimation : MonoBehaviour
             var bgImageSize = new Vector2(mBgImageView.sizeDelta.x, mBgImageView.sizeDelta.y);
             var horzSize = new Vector2(mHorizontalList.sizeDelta.x, mHorizontalList.sizeDelta.y);
             var verzSize = new Vector2(mVerticalList.sizeDelta.x, mVerticalList.sizeDelta.y);
-            if (mHorizoncal)
+            if (mHorizontal)
             {
                 // Second phase toward horizontal: the vertical list is collapsed, so the
                 // horizontal list grows. Reaching mHorizontalMax ends the action.
@@ -204,7 +204,7 @@ public class UISettingExpandAnimation : MonoBehaviour
         // Ignored while an animation is running, so a switch cannot start halfway through another.
         if (!mDoAction)
         {
-            if (!mHorizoncal)
+            if (!mHorizontal)
             {
                 ShowHorizontal(aAnimation);
             }
@@ -219,7 +219,7 @@ public class UISettingExpandAnimation : MonoBehaviour
     {
         if (!mDoAction)
         {
-            mHorizoncal = true;
+            mHorizontal = true;
             if (aAnimation)
             {
                 mDoAction = true;
@@ -238,7 +238,7 @@ public class UISettingExpandAnimation : MonoBehaviour
     {
         if (!mDoAction)
         {
-            mHorizoncal = false;
+            mHorizontal = false;
 
             if (aAnimation)
             {

@@ -59,7 +59,7 @@ public class UISkinItem : MonoBehaviour
         mBgView.gameObject.SetActive(aActive);
     }
 
-    public void SetNameAcvive(bool aActive)
+    public void SetNameActive(bool aActive)
     {
         mName.gameObject.SetActive(aActive);
     }

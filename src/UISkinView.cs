@@ -37,7 +37,7 @@ public class UISkinView : MonoBehaviour, IRewardVideoAdListener
     /// True while a rewarded video is showing; OnClickCallBack ignores selection changes until an
     /// ad callback clears it.
     /// </summary>
-    private bool mAding;
+    private bool mAdShowing;
     /// <summary>
     /// Set only by the rewarded callback, so closing an ad without finishing it grants nothing.
     /// </summary>
@@ -103,7 +103,7 @@ public class UISkinView : MonoBehaviour, IRewardVideoAdListener
     /// </summary>
     void OnClickCallBack(UISkinItem aItem)
     {
-        if (aItem && !mAding)
+        if (aItem && !mAdShowing)
         {
             mPreview.sprite = aItem.icon();
             CfgDataMission lConfig = CfgDataMission.GetDataByBallKey(aItem.GetData().key);
@@ -168,7 +168,7 @@ public class UISkinView : MonoBehaviour, IRewardVideoAdListener
         // Readiness is checked again because it may have changed since the button was shown.
         if (AdManager.GetInstance().RewardedVideoAdReady())
         {
-            mAding = true;
+            mAdShowing = true;
             AdManager.GetInstance().RewardedVideoAdShow(this);
         }
     }
@@ -234,27 +234,27 @@ public class UISkinView : MonoBehaviour, IRewardVideoAdListener
 
     void IRewardVideoAdListener.OnRewardVideoAdCompleted()
     {
-        mAding = false;
+        mAdShowing = false;
     }
 
     void IRewardVideoAdListener.OnRewardVideoAdFailed()
     {
-        mAding = false;
+        mAdShowing = false;
     }
 
     void IRewardVideoAdListener.OnRewardVideoAdRewarded()
     {
-        mAding = false;
+        mAdShowing = false;
         mCanGetReward = true;
     }
 
     /// <summary>
-    /// The reward is applied on close, not on the rewarded callback, after mAding is cleared so the
-    /// refresh at the end is not ignored.
+    /// The reward is applied on close, not on the rewarded callback, after mAdShowing is cleared so
+    /// the refresh at the end is not ignored.
     /// </summary>
     void IRewardVideoAdListener.OnRewardVideoAdClosed()
     {
-        mAding = false;
+        mAdShowing = false;
         if (mCanGetReward && mLastSelected != null)
         {
             mCanGetReward = false;

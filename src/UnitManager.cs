@@ -38,7 +38,7 @@ public class UnitManager : ManagerBase
 
     /************************************************/
     #region 单位公共继承部分
-    private void GreatNewUnitId(uUnit u)
+    private void CreateNewUnitId(uUnit u)
     {
         // Ids start at 1 and only grow, so a popped unit never reuses a live id; pushed hoops
         // carry the negated id.
@@ -77,7 +77,7 @@ public class UnitManager : ManagerBase
         // The popped hoop keeps whatever visibility it had when pushed; callers show it
         // themselves.
         var o = mPoolHoopFree.Pop();
-        GreatNewUnitId(o);
+        CreateNewUnitId(o);
         mPoolHoopRunning.Add(o.MId, o);
         return o;
     }
@@ -150,7 +150,7 @@ public class UnitManager : ManagerBase
         mEffectTypes[name] = type;
         mEffectFreeDict[name] = new Stack<uEffect>();
     }
-    private uEffect CreatEffect(U_EFFECT_TYPE type, string name, Transform root, GameObject pfb)
+    private uEffect CreateEffect(U_EFFECT_TYPE type, string name, Transform root, GameObject pfb)
     {
         uEffect eff = null;
         switch (type)
@@ -205,14 +205,14 @@ public class UnitManager : ManagerBase
             int createNum = 1;
             for (int i = 0; i < createNum; i++)
             {
-                var u = CreatEffect(_t, name, mTransEffectRoot, _pfb);
+                var u = CreateEffect(_t, name, mTransEffectRoot, _pfb);
                 u.Hide();
                 stack.Push(u);
             }
         }
         var o = stack.Pop();
         o.SetDelete(false);
-        GreatNewUnitId(o);
+        CreateNewUnitId(o);
         mEffectBusyDict.Add(o.MId, o);
         return o;
     }

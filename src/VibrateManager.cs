@@ -44,12 +44,12 @@ public class VibrateManager : ManagerBase
         // null, so every Vibrate call does nothing.
         try
         {
-            AndroidJavaClass jcUnityPlayer = new AndroidJavaClass("org.lanbevio.sdk.SdkManager");
-            if (jcUnityPlayer == null)
+            AndroidJavaClass jcSdkManager = new AndroidJavaClass("org.lanbevio.sdk.SdkManager");
+            if (jcSdkManager == null)
             {
                 return;
             }
-            mJo = jcUnityPlayer.CallStatic<AndroidJavaObject>("getInstance");
+            mJo = jcSdkManager.CallStatic<AndroidJavaObject>("getInstance");
         }
         catch (Exception e)
         {

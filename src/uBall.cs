@@ -19,7 +19,7 @@ public class uBall : uUnit
         mBallTrans.localPosition = Vector3.zero;
         mBallTrans.localRotation = GameConst.ROTATION_ZERO;
 
-        CreatShieldEffect();
+        CreateShieldEffect();
         Reset();
     }
 
@@ -84,7 +84,7 @@ public class uBall : uUnit
     /// Requires "ball_shield" to be registered before any ball is made, otherwise EffectPop returns
     /// null and Reset throws.
     /// </summary>
-    private void CreatShieldEffect()
+    private void CreateShieldEffect()
     {
         mShield = UnitManager.GetInstance().EffectPop("ball_shield");
         mShield.Reset(mBallTrans);

@@ -89,7 +89,7 @@ public class uUnit
 		mDeleted = delete;
 	}
     //----------------------------------------
-	public virtual void OnDestory()
+	public virtual void OnDestroy()
 	{
 		mTrans.parent = null;
 		MonoBehaviour.Destroy(mTrans.gameObject);
