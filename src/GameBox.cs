@@ -99,11 +99,11 @@ public class GameBox : MonoBehaviour {
 	void Start () {
 		mUMgr.SetHoopPrefabs(mRootHoops, mPfbHoopRoot, mPfbHoopItem, mPfbHoopFull);
 		mUMgr.SetEffectRoot(mRootTrans);
-		mUMgr.AddEffectPrefab("ball_splash", mPfbEffectBallSplash, UnitManager.U_EFFECT_TYPE.PARTICLE);
-		mUMgr.AddEffectPrefab("ball_stamp", mPfbEffectBallStamp, UnitManager.U_EFFECT_TYPE.ANIMATOR);
-		mUMgr.AddEffectPrefab("ball_shield", mPfbEffectBallShield, UnitManager.U_EFFECT_TYPE.ANIMATOR);
-		mUMgr.AddEffectPrefab("game_win_00", mPfbEffectGameWin00, UnitManager.U_EFFECT_TYPE.PARTICLE);
-		mUMgr.AddEffectPrefab("game_win_01", mPfbEffectGameWin01, UnitManager.U_EFFECT_TYPE.PARTICLE);
+		mUMgr.AddEffectPrefab(GameConst.EFFECT_NAME_BALL_SPLASH, mPfbEffectBallSplash, UnitManager.U_EFFECT_TYPE.PARTICLE);
+		mUMgr.AddEffectPrefab(GameConst.EFFECT_NAME_BALL_STAMP, mPfbEffectBallStamp, UnitManager.U_EFFECT_TYPE.ANIMATOR);
+		mUMgr.AddEffectPrefab(GameConst.EFFECT_NAME_BALL_SHIELD, mPfbEffectBallShield, UnitManager.U_EFFECT_TYPE.ANIMATOR);
+		mUMgr.AddEffectPrefab(GameConst.EFFECT_NAME_GAME_WIN_00, mPfbEffectGameWin00, UnitManager.U_EFFECT_TYPE.PARTICLE);
+		mUMgr.AddEffectPrefab(GameConst.EFFECT_NAME_GAME_WIN_01, mPfbEffectGameWin01, UnitManager.U_EFFECT_TYPE.PARTICLE);
 
 		MakeDebugObject();
 
@@ -196,7 +196,7 @@ public class GameBox : MonoBehaviour {
 		}
 
 		// Level 1 is the guided tutorial: fixed color config 2, and rings do not spin yet.
-		if (level == 1) {
+		if (level == GameConst.GUIDE_LEVEL) {
 			mIsGuideLevel = true;
 			mGuideState = GameConst.GUIDE_ST.START;
 			RefreshGuide();
@@ -208,7 +208,7 @@ public class GameBox : MonoBehaviour {
 		}
 
 		if (mIsGuideLevel) {
-			mColorCfg = GameGlobal.RefreshColorCfg(2);
+			mColorCfg = GameGlobal.RefreshColorCfg(GameConst.GUIDE_LEVEL_COLOR_ID);
 		}
 		else if (mLevel != level) {
 			mColorCfg = GameGlobal.RefreshColorCfg(-1);
@@ -244,15 +244,15 @@ public class GameBox : MonoBehaviour {
 	private void EnterAnimInit() {
 		mEnterAnimYEnd = GameConst.GAME_BOX_DEFAULT_POS.y;
 		int hoopCount = mHoopList.Count + 1;
-		if (hoopCount  >= 8) {
-			mEnterAnimTime = 0.2f;
-			mEnterAnimYStart = mEnterAnimYEnd - hoopCount * (-0.2f);
+		if (hoopCount >= GameConst.GAME_BOX_ENTER_ANIM_LIMIT_COUNT) {
+			mEnterAnimTime = GameConst.GAME_BOX_ENTER_ANIM_FREEZE_TIME;
+			mEnterAnimYStart = mEnterAnimYEnd - hoopCount * GameConst.HOOP_Y_SPACE;
 		}
 		else {
 			mEnterAnimTime = 0.0f;
 			mEnterAnimYStart = mEnterAnimYEnd;
 		}
-		mEnterAnimYSpeed = -10f;
+		mEnterAnimYSpeed = GameConst.GAME_BOX_ENTER_SPEED_Y;
 		Vector3 pos = mRootTrans.localPosition;
 		pos.y = mEnterAnimYStart;
 		mRootTrans.localPosition = pos;
@@ -321,11 +321,11 @@ public class GameBox : MonoBehaviour {
 	private void UpdateBottomHoop(float dt) {
 		if (mLastHoop != null) {
 			Vector3 vec = mLastHoop.GetLocalPosition();
-			mHoopBottom.localPosition = new Vector3(vec.x, vec.y + -0.2f, vec.z);
+			mHoopBottom.localPosition = new Vector3(vec.x, vec.y + GameConst.HOOP_Y_SPACE, vec.z);
 		}
 		else {
 				Vector3 vec = mHoopBottom.localPosition;
-				mHoopBottom.localPosition = new Vector3(vec.x, -0.8f, vec.z);
+				mHoopBottom.localPosition = new Vector3(vec.x, GameConst.HOOP_START_POS_Y, vec.z);
 		}
 	}
 
@@ -340,9 +340,9 @@ public class GameBox : MonoBehaviour {
 		bool[][] flagList;
 
 		if (mIsGuideLevel) {
-			hoopCount = 6;
+			hoopCount = GameConst.GUIDE_LEVEL_HOOP_COUNT;
 			hasHalfHoop = false;
-			speedList = GameGlobal.CalcHoopAngleSpeedList(hoopCount, 50, 50, hasHalfHoop);
+			speedList = GameGlobal.CalcHoopAngleSpeedList(hoopCount, GameConst.GUIDE_LEVEL_ANGLE_SPEED, GameConst.GUIDE_LEVEL_ANGLE_SPEED, hasHalfHoop);
 			flagList = GameGlobal.CalcGuideLevelHoopFlagList(hoopCount);
 		}
 		else {
@@ -353,7 +353,7 @@ public class GameBox : MonoBehaviour {
 		}
 
 		mColors = GameGlobal.CalcHoopColors();
-		mMaterials = new Material[2];
+		mMaterials = new Material[GameConst.COLOR_IDX_COUNT];
 		mMaterialHoopFull = null;
 		// Non-tutorial levels get one extra half ring beyond hoopCount.
 		int cc = hoopCount + (hasHalfHoop ? 1 : 0);
@@ -366,7 +366,7 @@ public class GameBox : MonoBehaviour {
 			if (mIsGuideLevel) {
 				// The tutorial takes rotations from the top down, reusing the last table entry for
 				// deeper rings.
-				int k = hoopCount - i - 1;;
+				int k = hoopCount - i - 1;
 				if (k <= GameConst.GUIDE_LEVEL_ROTATIONS_MAX_IDX) {
 					hoop.ResetRotation(GameConst.GUIDE_LEVEL_ROTATIONS[k]);
 				}
@@ -380,7 +380,7 @@ public class GameBox : MonoBehaviour {
 			// Rings are spaced 0.2 apart downward from -0.8; with cc = 3, i = 0 sits at -1.2 and i
 			// = 2 at -0.8.
 			yPos = cc - (i + 1);
-			yPos = -0.8f + yPos * (-0.2f);
+			yPos = GameConst.HOOP_START_POS_Y + yPos * GameConst.HOOP_Y_SPACE;
 			hoop.SetLocalPositionY(yPos);
 			speed = speedList[i];
 			if(!mIsGuideLevel && Tools.RateTest100(50)) {
@@ -407,7 +407,7 @@ public class GameBox : MonoBehaviour {
 	public void SetHoopFullColor(SkinnedMeshRenderer hoopMR) {
 		if (mMaterialHoopFull == null) {
 			mMaterialHoopFull = hoopMR.material;
-			mMaterialHoopFull.color = mColors[1];
+			mMaterialHoopFull.color = mColors[GameConst.COLOR_IDX_UNBREAKABLE];
 		}
 		hoopMR.material = mMaterialHoopFull;
 	}
@@ -459,7 +459,7 @@ public class GameBox : MonoBehaviour {
 		CfgDataSkin skinCfg = CfgDataSkin.GetData(ballKey);
 		if (skinCfg == null) {
 			Debug.LogErrorFormat("GameBox.CreateBall Failed:{0}", ballKey);
-			ballKey = 1; // default key
+			ballKey = GameConst.BALL_SKIN_DEFAULT_KEY;
 			skinCfg = CfgDataSkin.GetData(ballKey);
 		}
 		if (skinCfg == null) {
@@ -581,7 +581,7 @@ public class GameBox : MonoBehaviour {
 
 	public void EffectWinShow() {
 		if (mEffectWin00 == null) {
-			mEffectWin00 = mUMgr.EffectPop<uEffectParticle>("game_win_00");
+			mEffectWin00 = mUMgr.EffectPop<uEffectParticle>(GameConst.EFFECT_NAME_GAME_WIN_00);
 		}
 		if (mEffectWin00 != null) {
 			mEffectWin00.Reset(mRootTrans);
@@ -590,7 +590,7 @@ public class GameBox : MonoBehaviour {
 			mEffectWin00.Show();
 		}
 		if (mEffectWin01 == null) {
-			mEffectWin01 = mUMgr.EffectPop<uEffectParticle>("game_win_01");
+			mEffectWin01 = mUMgr.EffectPop<uEffectParticle>(GameConst.EFFECT_NAME_GAME_WIN_01);
 		}
 		if (mEffectWin01 != null) {
 			mEffectWin01.Reset(mRootTrans);
@@ -629,20 +629,20 @@ public class GameBox : MonoBehaviour {
 		mBreakStartIndex = cnt - count;
 		float momentTime, leftTime;
 		uHoop hoop;
-		float slideTimeDt = count * 0.2f;
+		float slideTimeDt = count * -GameConst.HOOP_Y_SPACE;
 		float upriseTimeDt = GameConst.HOOP_UPRISE_ONE_STEP_TIME * count;
 		for (var i = mBreakEndIndex; i >=0; i--) {
 			hoop = mHoopList[i];
 			if (i >= mBreakStartIndex) {
 				momentTime = (GameConst.HOOP_UPRISE_ONE_STEP_TIME * (mBreakEndIndex - i)) + 0.01f;
 				mBrokenHoopList.Add(hoop);
-				leftTime = Mathf.Max(1.2857143f + momentTime, upriseTimeDt);
+				leftTime = Mathf.Max(GameConst.HOOP_BREAK_ANIM_TIME + momentTime, upriseTimeDt);
 			}
 			else {
 				momentTime = -1f;
 				leftTime = -1f;
 			}
-			hoop.OnBreakStart(slideTimeDt, 2.5f, momentTime, leftTime);
+			hoop.OnBreakStart(slideTimeDt, GameConst.HOOP_UPRISE_SPEED, momentTime, leftTime);
 		}
 		mHoopList.RemoveRange(mBreakStartIndex, count);
 		CalcAndUpdateGameData(count);
@@ -713,14 +713,14 @@ public class GameBox : MonoBehaviour {
 
 		GameGlobal.Vibrate();
 
-		uEffectParticle eff = mUMgr.EffectPop<uEffectParticle>("ball_splash");
+		uEffectParticle eff = mUMgr.EffectPop<uEffectParticle>(GameConst.EFFECT_NAME_BALL_SPLASH);
 		if (eff != null) {
 			eff.Reset(mRootBall);
 			eff.SetLocalPositionY(-0.05f);
 			eff.SetLifeTime(1f);
 			eff.Show();
 		}
-		uEffectAnimator eff2 = mUMgr.EffectPop<uEffectAnimator>("ball_stamp");
+		uEffectAnimator eff2 = mUMgr.EffectPop<uEffectAnimator>(GameConst.EFFECT_NAME_BALL_STAMP);
 		if (eff2 != null) {
 			// The stamp effect is given to the current top ring when one is left, otherwise it is
 			// parented to the ball.

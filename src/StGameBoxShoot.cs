@@ -15,7 +15,7 @@ public class StGameBoxShoot : StGameBox {
 	public override bool Enter(string preStateName) {
 		mBall = mGameBox.MBallObj;
 		mBallTrans = mBall.GetBallTrans();
-		mBallYSpeed = 3;
+		mBallYSpeed = GameConst.BALL_SPEED_Y_SHOOT;
 		return true;
 	}
 
@@ -39,9 +39,9 @@ public class StGameBoxShoot : StGameBox {
 			{
 				float y = mBallTrans.localPosition.y;
 				y -= dt * mBallYSpeed;
-				if (y <= 0.0f) {
+				if (y <= GameConst.BALL_POS_Y_MIN) {
 					mStep = 16;
-					y = 0.0f;
+					y = GameConst.BALL_POS_Y_MIN;
 				}
 				mBall.SetLocalPositionY(y);
 			}

@@ -23,9 +23,9 @@ public class UIFailedView : MonoBehaviour, IRewardVideoAdListener
 
     private bool mEnd;
 
-    private float mFillTotalTime = 5.0f;
+    private float mFillTotalTime = GameConst.GAME_RESURRECT_TIME;
 
-    private float mContinueWaitTime = 1.5f;
+    private float mContinueWaitTime = GameConst.GAME_FAILED_WAIT_TIME;
 
     private bool mCanRelive;
 

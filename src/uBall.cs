@@ -14,7 +14,7 @@ public class uBall : uUnit
         mBallTrans = GameObject.Instantiate(pfbBall).transform;
         mBallAnimTrans = mBallTrans.Find("hoopball00");
         mBallAnim = mBallAnimTrans.GetComponent<Animator>();
-        mBallAnim.speed = 0.84f;
+        mBallAnim.speed = GameConst.BALL_ANIM_SPEED_BASE;
         mBallTrans.parent = root;
         mBallTrans.localPosition = Vector3.zero;
         mBallTrans.localRotation = GameConst.ROTATION_ZERO;
@@ -86,7 +86,7 @@ public class uBall : uUnit
     /// </summary>
     private void CreateShieldEffect()
     {
-        mShield = UnitManager.GetInstance().EffectPop("ball_shield");
+        mShield = UnitManager.GetInstance().EffectPop(GameConst.EFFECT_NAME_BALL_SHIELD);
         mShield.Reset(mBallTrans);
         mShield.Hide();
     }

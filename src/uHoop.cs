@@ -40,10 +40,9 @@ public class uHoop : uUnit
         mTrans.parent = root;
         mPfbFull = pfbFull;
         // init items
-        const int itemCount = 36;
-        mItems = new Transform[itemCount];
-        mItemMeshRenderer = new MeshRenderer[itemCount];
-        for (int i = 0; i<itemCount; ++i)
+        mItems = new Transform[GameConst.HOOP_ITEM_COUNT];
+        mItemMeshRenderer = new MeshRenderer[GameConst.HOOP_ITEM_COUNT];
+        for (int i = 0; i<GameConst.HOOP_ITEM_COUNT; ++i)
         {
             GameObject goItem = MonoBehaviour.Instantiate(pfbItem);
             Transform trans = goItem.transform;
@@ -53,7 +52,7 @@ public class uHoop : uUnit
             mItemMeshRenderer[i] = trans.Find("platform_element00").GetComponent<MeshRenderer>();
             trans.parent = mTrans;
             // Segment i sits at -10*i degrees around Y, e.g. i=3 is at -30.
-            trans.localRotation = Quaternion.Euler(0,-i*10f,0);
+            trans.localRotation = Quaternion.Euler(0,-i*GameConst.HOOP_ITEM_ANGLE_VALUE,0);
             trans.localScale = GameConst.HOOP_ITEM_SCALE;
         }
         mStampEffectIds = new Hashtable();
@@ -113,11 +112,11 @@ public class uHoop : uUnit
         {
             if (flags[i])
             {
-                SetItemColor (i, 0);
+                SetItemColor (i, GameConst.COLOR_IDX_BREAKABLE);
             }
             else
             {
-                SetItemColor (i, 1);
+                SetItemColor (i, GameConst.COLOR_IDX_UNBREAKABLE);
             }
         }
         // Needs the renderer made in ResetFullAnim, so Reset must come first.
@@ -178,12 +177,12 @@ public class uHoop : uUnit
     {
         // Plays the whole-ring break at 0.7x speed and moves every segment to the disable position
         // so only the break model shows.
-        ShowFullAnim(0.7f);
+        ShowFullAnim(GameConst.HOOP_BREAK_ANIM_SPEED);
         GameGlobal.Vibrate();
         // hide items
         for (int i=0; i<mItems.Length; ++i)
         {
-            SetItemColor(i, 0);
+            SetItemColor(i, GameConst.COLOR_IDX_BREAKABLE);
             mItems[i].localPosition = GameConst.DISABLE_POSITION;
         }
     }
@@ -306,7 +305,7 @@ public class uHoop : uUnit
     {
         float deg = mTrans.localRotation.eulerAngles.y;
 
-        int idx = (int)((360f + deg + 0.55f) / 10f) % 36;
+        int idx = (int)((360f + deg + 0.55f) / GameConst.HOOP_ITEM_ANGLE_VALUE) % GameConst.HOOP_ITEM_COUNT;
         effect.Reset(mItems[idx]);
 
         effect.SetParentUnitId(MId);
