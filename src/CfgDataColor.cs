@@ -105,12 +105,7 @@ public class CfgDataColor : CfgDataBase
 
     public static CfgDataColor GetData(int key)
     {
-        CfgDataColor data = (CfgDataColor)sCfgs[key];
-        if (data != null)
-        {
-            return data;
-        }
-        return null;
+        return (CfgDataColor)sCfgs[key];
     }
 
     /// <summary>

@@ -71,11 +71,6 @@ public class CfgDataLevel : CfgDataBase
         {
             level = MAX_LEVEL;
         }
-        CfgDataLevel data = (CfgDataLevel)sCfgs[level];
-        if (data != null)
-        {
-            return data;
-        }
-        return null;
+        return (CfgDataLevel)sCfgs[level];
     }
 }

@@ -85,8 +85,7 @@ public class CfgDataMission : CfgDataBase
     public string GetTargetDesc()
     {
         var md = DataManager.GetInstance().GetPlayer().GetMissionData(id);
-        var txt = string.Format(CfgDataLangText.T(descKey), md.count, targetCount);
-        return txt;
+        return string.Format(CfgDataLangText.T(descKey), md.count, targetCount);
     }
 
     public static CfgDataMission GetData(string id)

@@ -69,12 +69,7 @@ public class CfgDataSkin : CfgDataBase
 
     public static CfgDataSkin GetData(int key)
     {
-        CfgDataSkin data = (CfgDataSkin)sCfgs[key];
-        if (data != null)
-        {
-            return data;
-        }
-        return null;
+        return (CfgDataSkin)sCfgs[key];
     }
 
     public static GameObject GetSkinPfb(int key)

@@ -661,7 +661,7 @@ public class GameBox : MonoBehaviour {
 		// Triangular bonus: breaking 3 at level 2 scores 2*3*4/2 = 12.
 		int addScore = mLevel * breakCount * (breakCount + 1) / 2;
 		mScore += addScore;
-		mProgress = (float)mBreakCount / (float)mTotalCount;
+		mProgress = (float)mBreakCount / mTotalCount;
 		// The argument order is totalScore first, then the score added.
 		GameGlobal.GameUpdateRuntimeData(new dGameUpdateData(mScore, addScore, breakCount, mProgress));
 	}

@@ -378,8 +378,7 @@ public class GameGlobal : MonoBehaviour
             sInstance.mMissionUpdateListener(cfg);
         }
 
-        SdkHelperFacebookAppEvents aFaceBookReportObj = SdkHelperFacebookAppEvents.GetInstance();
-        aFaceBookReportObj.logSkin_unlockEvent(cfg.ballSkinIndex);
+        SdkHelperFacebookAppEvents.GetInstance().logSkin_unlockEvent(cfg.ballSkinIndex);
     }
 
     public static void RegisterMissionUpdateListener(MissionUpdateListener aListener) {

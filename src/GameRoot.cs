@@ -15,7 +15,7 @@ public class GameRoot : MonoBehaviour {
 
 	void BuildGameBox() {
 		if (mGameBox == null) {
-			mGameBox = GameObject.Instantiate(mPrefebGameBox) as GameObject;
+			mGameBox = GameObject.Instantiate(mPrefebGameBox);
 			mGameBox.transform.parent = mTrans;
 		}
 	}

@@ -48,7 +48,7 @@ public class MainCameraLogic : MonoBehaviour
 
     private void RefreshOrthographicSize()
     {
-        float lScreenRate = (float)Screen.height / (float)Screen.width;
+        float lScreenRate = (float)Screen.height / Screen.width;
 
         // Taller screens widen the view by the ratio, e.g. 2.0 against 1.78 scales the size by
         // 1.125; shorter screens keep the base.
@@ -95,7 +95,7 @@ public class MainCameraLogic : MonoBehaviour
             int currentAliasing = 4;
             int quality = QualitySettings.GetQualityLevel();
             int currentQuality = quality;
-            float lowFrameRate = (float)mFrameLow / (float)mFrameCount;
+            float lowFrameRate = (float)mFrameLow / mFrameCount;
 
             // Under 20% slow frames keeps 4x MSAA and the level; 20–50% gives 2x and level 1; more
             // gives none and level 1.

@@ -27,8 +27,6 @@ public class PlatformMessageListener : MonoBehaviour
             return;
         }
         // No message keys are handled yet, so every non-empty message is logged as unknown.
-        string[]        swt = msg.Split(',');
-        string            str = swt[0];
         Debug.LogErrorFormat("UNKNOW NormalMessage {0}",msg);
     }
     //----------------------------------------

@@ -81,9 +81,7 @@ public class SkinManager : ManagerBase {
     }
 
     public bool GetSkinIsOpened(int aKey) {
-        bool res = false;
-        res = DataManager.GetInstance().GetPlayer().IsBallOpened(aKey);
-        return res;
+        return DataManager.GetInstance().GetPlayer().IsBallOpened(aKey);
     }
 
     public SKIN_STATE GetSkinState(int aKey) {

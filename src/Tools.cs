@@ -124,8 +124,8 @@ public static class Tools
         // The bucket maps linearly onto the range. For example, with 231 buckets, min 0 and max
         // 231, index 114 gives 115/231 × 231 = 115. The last bucket always yields max.
         float leng = max - min;
-        float rightRate = (float)(index + 1) / (float)Tools.NORMAL_RANDOM_BASE_ARR_LEN;
-        ret = (int)(leng * rightRate + (float)min);
+        float rightRate = (float)(index + 1) / Tools.NORMAL_RANDOM_BASE_ARR_LEN;
+        ret = (int)(leng * rightRate + min);
 
         return ret;
     }

@@ -73,9 +73,8 @@ public class UIFailedView : MonoBehaviour, IRewardVideoAdListener
 
     bool CheckReliveEnable()
     {
-        var value = AdManager.GetInstance().RewardedVideoAdReady()
+        return AdManager.GetInstance().RewardedVideoAdReady()
             && !GameGlobal.GameIsGuiding();
-        return value;
     }
 
     // Update is called once per frame
@@ -89,7 +88,7 @@ public class UIFailedView : MonoBehaviour, IRewardVideoAdListener
             {
                 // Adds 1/mFillTotalTime per second. With 4.5 s and a 0.02 s frame that is about
                 // 0.0044 per frame.
-                mWaitImage.fillAmount += (float)(1 / (double)mFillTotalTime) * Time.deltaTime;
+                mWaitImage.fillAmount += 1 / mFillTotalTime * Time.deltaTime;
                 // mEnd latches, so the restart is scheduled only once.
                 mEnd = mWaitImage.fillAmount >= 1;
                 if (mEnd)
@@ -152,8 +151,7 @@ public class UIFailedView : MonoBehaviour, IRewardVideoAdListener
 
                 if (addState > 0)
                 {
-                    var kPlayer = DataManager.GetInstance().GetPlayer();
-                    kPlayer.mAdCount = 0;
+                    player.mAdCount = 0;
                 }
             }
         }
@@ -214,7 +212,7 @@ public class UIFailedView : MonoBehaviour, IRewardVideoAdListener
     void IRewardVideoAdListener.OnRewardVideoAdRewarded()
     {
         // A reward counts only when the video was started from the revive button.
-        mCanRelive = mClickRelive ? true : false;
+        mCanRelive = mClickRelive;
     }
 
     void IRewardVideoAdListener.OnRewardVideoAdClosed()

@@ -96,9 +96,9 @@ public class UISettingExpandAnimation : MonoBehaviour
             // The speeds are in pixels per second, scaled by frame time.
             var k = Time.deltaTime;
 
-            var bgImageSize = new Vector2(mBgImageView.sizeDelta.x, mBgImageView.sizeDelta.y);
-            var horzSize = new Vector2(mHorizontalList.sizeDelta.x, mHorizontalList.sizeDelta.y);
-            var verzSize = new Vector2(mVerticalList.sizeDelta.x, mVerticalList.sizeDelta.y);
+            var bgImageSize = mBgImageView.sizeDelta;
+            var horzSize = mHorizontalList.sizeDelta;
+            var verzSize = mVerticalList.sizeDelta;
             if (mHorizontal)
             {
                 // Second phase toward horizontal: the vertical list is collapsed, so the

@@ -107,8 +107,7 @@ public class UISkinView : MonoBehaviour, IRewardVideoAdListener
         {
             mPreview.sprite = aItem.icon();
             CfgDataMission lConfig = CfgDataMission.GetDataByBallKey(aItem.GetData().key);
-            string lDesc = lConfig.GetTargetDesc();
-            mTarget.text = lDesc;
+            mTarget.text = lConfig.GetTargetDesc();
             if (mLastSelected)
             {
                 mLastSelected.SetSelected(false);

@@ -48,16 +48,14 @@ public class UIUnLockView : MonoBehaviour
             }
             else
             {
-                string lTargetDesc = lConfig.GetTargetDesc();
-                mTarget.text = lTargetDesc;
+                mTarget.text = lConfig.GetTargetDesc();
                 mBtnReceive.gameObject.SetActive(true);
             }
         }
         else
         {
             mBtnReceive.gameObject.SetActive(false);
-            string lTargetDesc = lConfig.GetTargetDesc();
-            mTarget.text = lTargetDesc;
+            mTarget.text = lConfig.GetTargetDesc();
         }
     }
 

@@ -200,12 +200,10 @@ public class UnitManager : ManagerBase
         var count = stack.Count;
         if (count <= 0)
         {
-            var _pfb = mEffectPfbs[name];
-            var _t = mEffectTypes[name];
             int createNum = 1;
             for (int i = 0; i < createNum; i++)
             {
-                var u = CreateEffect(_t, name, mTransEffectRoot, _pfb);
+                var u = CreateEffect(mEffectTypes[name], name, mTransEffectRoot, mEffectPfbs[name]);
                 u.Hide();
                 stack.Push(u);
             }
