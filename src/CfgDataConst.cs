@@ -34,10 +34,10 @@ public class CfgDataConst : CfgDataBase
     /// </summary>
     public static string GetData(string name)
     {
-        CfgDataConst sca = (CfgDataConst)sCfgs[name];
-        if( sca != null )
+        CfgDataConst cfg = (CfgDataConst)sCfgs[name];
+        if( cfg != null )
         {
-            return sca.value;
+            return cfg.value;
         }
         return null;
     }

@@ -356,8 +356,8 @@ public class GameBox : MonoBehaviour {
 		mMaterials = new Material[GameConst.COLOR_IDX_COUNT];
 		mMaterialHoopFull = null;
 		// Non-tutorial levels get one extra half ring beyond hoopCount.
-		int cc = hoopCount + (hasHalfHoop ? 1 : 0);
-		for (int i = 0; i < cc; i++) {
+		int ringCount = hoopCount + (hasHalfHoop ? 1 : 0);
+		for (int i = 0; i < ringCount; i++) {
 			hoop = mUMgr.HoopPop();
 			
 			hoop.Show();
@@ -377,9 +377,9 @@ public class GameBox : MonoBehaviour {
 
 			hoop.SetItemsFlagAndColor(this, flagList[i]);
 			mHoopList.Add(hoop);
-			// Rings are spaced 0.2 apart downward from -0.8; with cc = 3, i = 0 sits at -1.2 and i
-			// = 2 at -0.8.
-			yPos = cc - (i + 1);
+			// Rings are spaced 0.2 apart downward from -0.8; with ringCount = 3, i = 0 sits at -1.2
+			// and i = 2 at -0.8.
+			yPos = ringCount - (i + 1);
 			yPos = GameConst.HOOP_START_POS_Y + yPos * GameConst.HOOP_Y_SPACE;
 			hoop.SetLocalPositionY(yPos);
 			speed = speedList[i];

@@ -100,7 +100,7 @@ public static class GameConst
     /// </summary>
     public const float HOOP_BREAK_ANIM_TIME = (GameConst.HOOP_BREAK_ANIM_SRC_TIME / GameConst.HOOP_BREAK_ANIM_SPEED);
     public const float HOOP_UPRISE_SPEED = 2.5f;
-    public static readonly float HOOP_UPRISE_ONE_STEP_TIME = Mathf.Abs (-0.08f);
+    public static readonly float HOOP_UPRISE_ONE_STEP_TIME = 0.08f;
     /// <summary>
     /// One entry is picked at random on each break, so every entry needs a clip name that exists.
     /// </summary>
@@ -122,18 +122,18 @@ public static class GameConst
     /// </summary>
     private static void InitHoopFlagArrays()
     {
-        int cc = GameConst.HOOP_ITEM_COUNT_HALF + 1;
-        GameConst.HOOP_FLAG_ARRAYS = new bool[cc][];
+        int arrayCount = GameConst.HOOP_ITEM_COUNT_HALF + 1;
+        GameConst.HOOP_FLAG_ARRAYS = new bool[arrayCount][];
         {
-            int flagCount, target;
-            for (int i = 0; i < cc; ++i) {
+            int startIdx, target;
+            for (int i = 0; i < arrayCount; ++i) {
                 GameConst.HOOP_FLAG_ARRAYS[i] = new bool[GameConst.HOOP_ITEM_COUNT];
                 // The integer overload of Random.Range excludes its upper bound, so the start
                 // offset falls in 0..17.
-                flagCount = Random.Range( 0, GameConst.HOOP_ITEM_COUNT_HALF );
+                startIdx = Random.Range( 0, GameConst.HOOP_ITEM_COUNT_HALF );
 
                 for (int j = 0; j < i; ++j) {
-                    target = flagCount + j;
+                    target = startIdx + j;
 
                     GameConst.HOOP_FLAG_ARRAYS[i][target % GameConst.HOOP_ITEM_COUNT] = true;
                     // The mirrored segment sits HOOP_ITEM_COUNT_HALF positions later, so the

@@ -67,13 +67,13 @@ public class MissionManager : ManagerBase
     /// </summary>
     public void     UpdateMission(MISSION_TYPE missionType, int value = 1)
     {
-        List<CfgDataMission> mMissionDataList = GetMissionDataWithType(missionType);
-        if (mMissionDataList == null) {
+        List<CfgDataMission> missionList = GetMissionDataWithType(missionType);
+        if (missionList == null) {
             return;
         }
         dMissionData aMissionData;
         List<CfgDataMission>  tmpList = new List<CfgDataMission>();
-        foreach (CfgDataMission subData in mMissionDataList) {
+        foreach (CfgDataMission subData in missionList) {
             aMissionData = this.mPlayer.GetMissionData(subData.id);
             // Completed, shown and ended missions are never updated again, so each completes only
             // once.
@@ -145,14 +145,14 @@ public class MissionManager : ManagerBase
         if (mission == null) {
             return;
         }
-        dMissionData anData = this.mPlayer.GetMissionData(missionId);
-        if (anData.state < MISSION_STATE.COMPLETE)
+        dMissionData missionData = this.mPlayer.GetMissionData(missionId);
+        if (missionData.state < MISSION_STATE.COMPLETE)
         {
             return;
         }
-        anData.state = MISSION_STATE.SHOWED;
+        missionData.state = MISSION_STATE.SHOWED;
         this.mPlayer.RefreshMissionShowList();
-        this.mPlayer.SetMissionData(anData);
+        this.mPlayer.SetMissionData(missionData);
     }
 
     /// <summary>
@@ -163,9 +163,9 @@ public class MissionManager : ManagerBase
         if (mission == null) {
             return;
         }
-        dMissionData anData = this.mPlayer.GetMissionData(missionId);
-        anData.state = MISSION_STATE.END;
-        this.mPlayer.SetMissionData(anData);
+        dMissionData missionData = this.mPlayer.GetMissionData(missionId);
+        missionData.state = MISSION_STATE.END;
+        this.mPlayer.SetMissionData(missionData);
     }
 
     public List<CfgDataMission> GetMissionDataWithType(MISSION_TYPE aType) {

@@ -123,9 +123,9 @@ public static class Tools
         int ret = 0;
         // The bucket maps linearly onto the range. For example, with 231 buckets, min 0 and max
         // 231, index 114 gives 115/231 × 231 = 115. The last bucket always yields max.
-        float leng = max - min;
+        float range = max - min;
         float rightRate = (float)(index + 1) / Tools.NORMAL_RANDOM_BASE_ARR_LEN;
-        ret = (int)(leng * rightRate + min);
+        ret = (int)(range * rightRate + min);
 
         return ret;
     }

@@ -94,7 +94,7 @@ public class UISettingExpandAnimation : MonoBehaviour
         if (mDoAction)
         {
             // The speeds are in pixels per second, scaled by frame time.
-            var k = Time.deltaTime;
+            var dt = Time.deltaTime;
 
             var bgImageSize = mBgImageView.sizeDelta;
             var horzSize = mHorizontalList.sizeDelta;
@@ -114,7 +114,7 @@ public class UISettingExpandAnimation : MonoBehaviour
                     }
                     else
                     {
-                        horzSize.x += mBtnSpeed * k;
+                        horzSize.x += mBtnSpeed * dt;
                     }
 
                     if (horzSize.x >= mHorizontalMax)
@@ -134,10 +134,10 @@ public class UISettingExpandAnimation : MonoBehaviour
                     }
                     else
                     {
-                        verzSize.y += mBtnSpeed * k * -1;
+                        verzSize.y += mBtnSpeed * dt * -1;
                     }
 
-                    bgImageSize.y += mScalSpeed * k * -1;
+                    bgImageSize.y += mScalSpeed * dt * -1;
                     // The background stops once it drops to mVerticalMin, then snaps to
                     // mBgVerticalMin.
                     if (bgImageSize.y <= mVerticalMin)
@@ -161,10 +161,10 @@ public class UISettingExpandAnimation : MonoBehaviour
                     }
                     else
                     {
-                        verzSize.y += mBtnSpeed * k;
+                        verzSize.y += mBtnSpeed * dt;
                     }
 
-                    bgImageSize.y += mExpandSpeed * k;
+                    bgImageSize.y += mExpandSpeed * dt;
                     if (verzSize.y >= mVerticalMax)
                     {
                         verzSize.y = mVerticalMax;
@@ -182,7 +182,7 @@ public class UISettingExpandAnimation : MonoBehaviour
                     }
                     else
                     {
-                        horzSize.x += mBtnSpeed * k * -1;
+                        horzSize.x += mBtnSpeed * dt * -1;
                     }
 
                     if (horzSize.x <= mHorizontalMin)
